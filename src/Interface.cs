@@ -359,6 +359,7 @@ public class Interface : MonoBehaviour
 	
 	void Show()
 	{
+		AlignWithCamera();
 		m_Animator.SetTrigger("Show");
 	}
 
