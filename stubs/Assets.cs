@@ -236,9 +236,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public HeaderAttribute(string header) { this.header = header; }
-
-        public readonly string header;
+        public HeaderAttribute(string header) { }
     }
 
     public static class JsonUtility
