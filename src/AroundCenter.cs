@@ -8,7 +8,7 @@ public class AroundCenter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var wave = Mathf.Sin(Time.deltaTime * 100);
+        var wave = Mathf.Sin(Time.time * 100);
         // Orbit the centre around a vertical axis at speed degrees per second.
         transform.RotateAround(center.position, Vector3.down, speed * Time.deltaTime);
         // Height is overwritten every frame, so the orbit only sets x and z.

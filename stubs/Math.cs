@@ -96,6 +96,9 @@ namespace UnityEngine
     {
         // The stand-in's fixed frame step: 64 frames a second, exact in binary, so sums of it are too.
         public static float deltaTime => 1f / 64f;
+
+        // Seconds since the scene loaded, at the start of this frame.
+        public static float time { get; internal set; }
     }
 
     public static class Debug

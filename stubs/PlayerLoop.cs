@@ -40,6 +40,7 @@ namespace UnityEngine
                 animator.Advance(Time.deltaTime);
             foreach (AudioSource source in Live<AudioSource>())
                 source.Advance(Time.deltaTime);
+            Time.time += Time.deltaTime;
         }
 
         /// <summary>Calls OnDestroy on every script that woke, then forgets the scene.</summary>
@@ -49,6 +50,7 @@ namespace UnityEngine
                 script.Call("OnDestroy");
             s_Objects.Clear();
             RenderSettings.skybox = null;
+            Time.time = 0;
         }
     }
 }

@@ -210,6 +210,8 @@ public class ViewerTests : IDisposable
         Vector3 after = m_Viewer.Orbiter.position - centre;
         Assert.Equal(60f, Turn(Angle(before), Angle(after)), 2);
         Assert.Equal(MathF.Sqrt(before.x * before.x + before.z * before.z), MathF.Sqrt(after.x * after.x + after.z * after.z), 3);
+        // The height follows the time since loading: the second's last frame began at 1 s.
+        Assert.Equal(MathF.Sin(100), m_Viewer.Orbiter.position.y, 3);
     }
 
     static float Angle(Vector3 v) => MathF.Atan2(v.z, v.x) * 180f / MathF.PI;
