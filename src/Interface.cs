@@ -50,7 +50,7 @@ public class Interface : MonoBehaviour
 	//The current exposure of the skybox
 	public float currentExposure = 1.0f;
 
-	SceneIcon m_SeclectedIcon;
+	SceneIcon m_SelectedIcon;
 	
 	Camera m_Camera;
 	Animator m_Animator;
@@ -326,12 +326,12 @@ public class Interface : MonoBehaviour
 	void Select()
 	{
 		// The first call has no previous icon, so there is nothing to deselect.
-		if(m_SeclectedIcon)
+		if(m_SelectedIcon)
 		{
-			m_SeclectedIcon.Deselect();
+			m_SelectedIcon.Deselect();
 		}
-		m_SeclectedIcon = m_Icons[m_Index];
-		m_SeclectedIcon.Select();
+		m_SelectedIcon = m_Icons[m_Index];
+		m_SelectedIcon.Select();
 
 		// Listeners receive the environment before its data is parsed below.
 		OnNewEnvironment.Invoke(m_PhotoLibrary.m_Environments[m_Index]);
