@@ -373,7 +373,7 @@ public class Interface : MonoBehaviour
 	/// orbits the center object by 180 − hour·15 degrees, i.e. 15° per hour. Hour 12 gives 0°, hour
 	/// 6 gives 90°, hour 18 gives −90°.
 	/// </summary>
-	void ResetToOrginalResult(int timeValue){
+	void PlaceSun(int timeValue){
 
 		//Sun following the path
 		sunObject.transform.position = new Vector3(0f, 500f, 0f);
@@ -690,7 +690,7 @@ public class Interface : MonoBehaviour
 
 		//Reset the Diagram (Whichever the current trigram diagram is) with the new scene's data
 		setUpCurrentTrigram (tempTrigramIndex);
-		ResetToOrginalResult (currentSlideValue);
+		PlaceSun (currentSlideValue);
 		// On the first call after a scene change, the pre values still belong to the previous
 		// scene or hour (zero on the very first run). The rise/fall particles compare against
 		// those.
@@ -1073,7 +1073,7 @@ public class Interface : MonoBehaviour
 
 		//Reset the Diagram based on the new values
 		setUpCurrentTrigram (tempTrigramIndex);
-		ResetToOrginalResult (currentSlideValue);
+		PlaceSun (currentSlideValue);
 		ChangeBackgroundExposure (currentSlideValue);
 
 		showAddOrSubParticle ();
